@@ -185,7 +185,7 @@ namespace GX6100_Program_Loader
         string m_strSndCmd = string.Empty;      // 最後に送信したコマンド
         string m_strCommType = string.Empty;  // "IrDA" or "COM" or others
         /// <summary>
-        /// Starts empty, and initComm fills it only from Settings.
+        /// Read from the INI by initComm, or from Settings when the INI has none.
         /// </summary>
         string m_Parity = string.Empty;  // パリティ
 
@@ -312,7 +312,7 @@ namespace GX6100_Program_Loader
             }
 
             // Hidden boxes keep their Checked state, which is true from the designer, so without
-            // /DE a Main run still writes the main area and both updater areas.
+            // /DE a Main run still writes the main area, both updater areas and the boot loader.
             if (!m_option)
             {
                 chkBoot.Visible = false;
@@ -529,6 +529,13 @@ namespace GX6100_Program_Loader
                         break_address = getBreakAddressMainAB();
 
                         Transfer_FwUpdateData(tbxSFile.Text.Trim(), top_address, break_address, base_address);
+                    }
+
+                    // Boot loader area [BOOT_ADDRESS_0, BREAK_ADDRESS_BOOT), sent at BOOT_ADDRESS_1.
+                    if (chkBoot.Checked)
+                    {
+                        m_Step = TransStep.enumProcMainBoot;
+                        Transfer_FwUpdateData(tbxSFile.Text.Trim(), getBootAddress(0), getBreakAddressBoot(), base_address);
                     }
                 }
                 else
@@ -1168,8 +1175,7 @@ namespace GX6100_Program_Loader
                 m_BandRate = global::GX6100_Program_Loader.Properties.Settings.Default.COMM_BAUDRATE;
             }
 
-            // m_Parity starts empty, so this always takes the Settings value; the INI PARITY key
-            // is not read.
+            m_Parity = m_INI["COMM", "PARITY"];
             if (string.IsNullOrEmpty(m_Parity))
             {
                 m_Parity = global::GX6100_Program_Loader.Properties.Settings.Default.COMM_PARITY;

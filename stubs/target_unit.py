@@ -6,13 +6,15 @@ lists /dev/ttyS*, so take /dev/ttyS90 to /dev/ttyS99), and answers the loader's 
 address, channel "00", the command text ("92,W,"), parameters, ETX, two hex digits of the sum,
 EOT. It prints a line for each command, and for each 92 (main) or 94 (sub) area an AREA line
 with its load address, length, announced sum, the sum of the bytes received and whether they
-match. Ends on SIGTERM or SIGINT, removing the link.
+match. It answers no sooner than a 38400-baud line would carry the command and the reply. Ends
+on SIGTERM or SIGINT, removing the link.
 """
 import argparse
 import os
 import select
 import signal
 import sys
+import time
 import tty
 
 STX, ETX, EOT, ACK, NAK, BUSY = 0x02, 0x03, 0x04, 0x06, 0x15, 0x1A
@@ -129,6 +131,8 @@ def main():
                 while data:
                     reply = unit.answer(data)
                     if reply:
+                        # no sooner than a 38400-baud line carries the command and the reply
+                        time.sleep((len(data) + len(reply)) * 10 / 38400)
                         os.write(master, reply)
                     data, buf = take_frame(buf)
             elif buf:

@@ -133,10 +133,13 @@ namespace IrDAComm
             Send(Encoding.ASCII.GetBytes(data));
         }
 
+        /// <summary>
+        /// Logs the frame before writing it, so that its reply is not held up by the log.
+        /// </summary>
         public void Send(byte[] data)
         {
-            m_Port.Write(data, 0, data.Length);
             Log("Send", data);
+            m_Port.Write(data, 0, data.Length);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -143,7 +144,7 @@ namespace GX6100_Program_Loader.Tests
 
         private void CloseDialogs(object sender, EventArgs e)
         {
-            foreach (Form dialog in new List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+            foreach (Form dialog in Application.OpenForms.OfType<Form>().ToList())
             {
                 FieldInfo text = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (text != null)
@@ -176,6 +177,7 @@ namespace GX6100_Program_Loader.Tests
                 Form.Dispose();
             }
             StopUnit(m_Unit, Port);
+            Directory.Delete(Dir, true);
         }
     }
 }

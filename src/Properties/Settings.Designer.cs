@@ -3,7 +3,6 @@ namespace GX6100_Program_Loader.Properties
     /// <summary>
     /// アプリケーション設定: FormMain が INI ファイルの初期値として読む既定値です。
     /// </summary>
-    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase
     {
         private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));

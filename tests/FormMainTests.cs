@@ -115,6 +115,8 @@ namespace GX6100_Program_Loader.Tests
 
                 loader.Click("btnClose");
                 Assert.Equal(" Ready...", loader.Status);
+                // a tick that is still sending when Close is handled must not fail
+                loader.Form.SndRkComm(FormMain.RK_Cmd.cmd_RCR, string.Empty);
                 Assert.True(loader.Get<Button>("btnOpen").Enabled);
                 Assert.False(loader.Get<Button>("btnGO").Enabled);
 

@@ -134,10 +134,16 @@ namespace IrDAComm
         }
 
         /// <summary>
-        /// Logs the frame before writing it, so that its reply is not held up by the log.
+        /// Sends nothing once the port is closed: a timer tick of the form can still be sending
+        /// when Close is clicked. Logs the frame before writing it, so that its reply is not held
+        /// up by the log.
         /// </summary>
         public void Send(byte[] data)
         {
+            if (!m_Port.IsOpen)
+            {
+                return;
+            }
             Log("Send", data);
             m_Port.Write(data, 0, data.Length);
         }

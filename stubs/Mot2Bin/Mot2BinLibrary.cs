@@ -27,6 +27,8 @@ namespace Mot2Bin
         {
             List<ulong> addresses = new List<ulong>();
             List<byte[]> records = new List<byte[]>();
+            // 範囲内で最も高いアドレスの次
+            ulong end = topAddress;
             string[] lines = File.ReadAllLines(motFile);
             for (int i = 0; i < lines.Length; i++)
             {
@@ -57,20 +59,15 @@ namespace Mot2Bin
                 byte[] data = new byte[bytes.Length - addressSize - 2];
                 Array.Copy(bytes, addressSize + 1, data, 0, data.Length);
                 records.Add(data);
-            }
-
-            ulong end = topAddress;
-            for (int r = 0; r < records.Count; r++)
-            {
-                for (int k = 0; k < records[r].Length; k++)
+                for (ulong a = address; a < address + (ulong)data.Length; a++)
                 {
-                    ulong address = addresses[r] + (ulong)k;
-                    if (address >= topAddress && address < breakAddress && address >= end)
+                    if (a >= topAddress && a < breakAddress && a >= end)
                     {
-                        end = address + 1;
+                        end = a + 1;
                     }
                 }
             }
+
             ulong length = end - topAddress;
             if (fillBlock)
             {

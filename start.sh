@@ -5,7 +5,7 @@
 # Needs a display (DISPLAY) and root, for the link /dev/ttyS90. The stand-in ends with the program.
 set -e
 cd "$(dirname "$0")"
-[ -f stubs/obj/ptyioctl.so ] || { mkdir -p stubs/obj && gcc -shared -fPIC -o stubs/obj/ptyioctl.so stubs/ptyioctl.c -ldl; }
+[ stubs/obj/ptyioctl.so -nt stubs/ptyioctl.c ] || { mkdir -p stubs/obj && gcc -shared -fPIC -o stubs/obj/ptyioctl.so stubs/ptyioctl.c -ldl; }
 dotnet build src -nologo -v q
 python3 stubs/target_unit.py /dev/ttyS90 $UNIT &
 trap "kill $!" EXIT

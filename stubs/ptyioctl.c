@@ -3,13 +3,19 @@
  * read and set them fail with ENOTTY, and Mono's SerialPort.Open, which sets DTR, then throws.
  * Here those four requests succeed instead (the lines read as all off); every other ioctl, and
  * these on a real serial port, go to the C library unchanged.
+ * A pseudo-terminal has no parity either: the kernel drops PARENB, and the C library's tcsetattr
+ * reports EINVAL when nothing else changed, as on every Open after the first with Even or Odd.
+ * On a pseudo-terminal that EINVAL is success.
  * Built by start.sh and tests/run.sh: gcc -shared -fPIC -o stubs/obj/ptyioctl.so stubs/ptyioctl.c -ldl
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <errno.h>
 #include <stdarg.h>
+#include <string.h>
 #include <sys/ioctl.h>
+#include <termios.h>
+#include <unistd.h>
 
 int ioctl(int fd, unsigned long request, ...)
 {
@@ -33,6 +39,25 @@ int ioctl(int fd, unsigned long request, ...)
         {
             *(int *)arg = 0;
         }
+        return 0;
+    }
+    return ret;
+}
+
+int tcsetattr(int fd, int action, const struct termios *termios)
+{
+    static int (*real_tcsetattr)(int, int, const struct termios *);
+    const char *name;
+    int ret;
+
+    if (!real_tcsetattr)
+    {
+        real_tcsetattr = (int (*)(int, int, const struct termios *))dlsym(RTLD_NEXT, "tcsetattr");
+    }
+    ret = real_tcsetattr(fd, action, termios);
+    name = ttyname(fd);
+    if (ret == -1 && errno == EINVAL && name != NULL && strncmp(name, "/dev/pts/", 9) == 0)
+    {
         return 0;
     }
     return ret;

@@ -727,10 +727,6 @@ namespace GX6100_Program_Loader
                     checkCOM(sender, e);
                     break;
             };
-
-            // Re-enabled on every tick, even when checkCOM has just stopped it through
-            // btnClose_Click.
-            timer1.Enabled = true;
         }
 
         private void gbxSFile_Enter(object sender, EventArgs e)

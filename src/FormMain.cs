@@ -1325,12 +1325,12 @@ namespace GX6100_Program_Loader
             foreach (string port in list)
             {
                 cbxPort.Items.Add(port);
-                crntPort = port;
+                crntPort = updated ? crntPort : port;
             }
 
             btnClose_Click(sender, e);
 
-            // crntPort now holds the last listed port, so both branches select that one. Setting
+            // crntPort is the current port when it is still listed, else the last listed one. Setting
             // Text fires SelectedIndexChanged, which saves the port to the INI.
             if (updated)
             {

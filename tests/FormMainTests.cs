@@ -120,11 +120,21 @@ namespace GX6100_Program_Loader.Tests
                 Assert.True(loader.Get<Button>("btnOpen").Enabled);
                 Assert.False(loader.Get<Button>("btnGO").Enabled);
 
-                // a port that appears is listed
+                // a port that appears while online is listed, closes the session and keeps the chosen port
+                loader.Online();
                 Process other = Loader.StartUnit("/dev/ttyS92", "", new List<string>());
                 try
                 {
                     Loader.WaitFor(() => loader.Get<ComboBox>("cbxPort").Items.Contains("/dev/ttyS92"));
+                    Assert.Equal(Loader.Port, loader.Get<ComboBox>("cbxPort").Text);
+                    Assert.Equal(Loader.Port, new IniFile(loader.IniPath)["COMM", "PORT"]);
+                    for (DateTime until = DateTime.Now.AddSeconds(3.5); DateTime.Now < until; System.Threading.Thread.Sleep(20))
+                    {
+                        Application.DoEvents();
+                        Assert.Equal(" Ready...", loader.Status);
+                    }
+                    loader.Online();
+                    Assert.Equal(" ON Line...", loader.Status);
                 }
                 finally
                 {

@@ -55,10 +55,14 @@ int tcsetattr(int fd, int action, const struct termios *termios)
         real_tcsetattr = (int (*)(int, int, const struct termios *))dlsym(RTLD_NEXT, "tcsetattr");
     }
     ret = real_tcsetattr(fd, action, termios);
-    name = ttyname(fd);
-    if (ret == -1 && errno == EINVAL && name != NULL && strncmp(name, "/dev/pts/", 9) == 0)
+    if (ret == -1 && errno == EINVAL)
     {
-        return 0;
+        name = ttyname(fd);
+        if (name != NULL && strncmp(name, "/dev/pts/", 9) == 0)
+        {
+            return 0;
+        }
+        errno = EINVAL;
     }
     return ret;
 }

@@ -5,6 +5,7 @@ using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using IrDAComm;
 using Xunit;
@@ -128,10 +129,12 @@ namespace GX6100_Program_Loader.Tests
                     Loader.WaitFor(() => loader.Get<ComboBox>("cbxPort").Items.Contains("/dev/ttyS92"));
                     Assert.Equal(Loader.Port, loader.Get<ComboBox>("cbxPort").Text);
                     Assert.Equal(Loader.Port, new IniFile(loader.IniPath)["COMM", "PORT"]);
-                    for (DateTime until = DateTime.Now.AddSeconds(3.5); DateTime.Now < until; System.Threading.Thread.Sleep(20))
+                    DateTime until = DateTime.Now.AddSeconds(3.5);
+                    while (DateTime.Now < until)
                     {
                         Application.DoEvents();
                         Assert.Equal(" Ready...", loader.Status);
+                        Thread.Sleep(20);
                     }
                     loader.Online();
                     Assert.Equal(" ON Line...", loader.Status);

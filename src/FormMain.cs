@@ -762,8 +762,8 @@ namespace GX6100_Program_Loader
                 do
                 {
                     // Polls 92G every 500 ms. 26 keeps polling, 6 returns, NAK sets enumError and
-                    // leaves the loop, and any other value polls again. A missing reply still
-                    // throws after TIME_OUT_SEC.
+                    // throws, and any other value polls again. A missing reply still throws after
+                    // TIME_OUT_SEC.
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(500);
 
@@ -783,9 +783,8 @@ namespace GX6100_Program_Loader
                     //NAK
                     else if (m_Result == (byte)StControlCode.NAK)
                     {
-                        // Leaves without throwing, so the failure shows only in m_State.
                         m_State = ProcState.enumError;
-                        break;
+                        throw new RKException("Update failed. [NAK] received");
                     }
                 } while (true);
             }

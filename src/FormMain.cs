@@ -130,7 +130,7 @@ namespace GX6100_Program_Loader
 
         //初期値
         string m_strInitIpAddr = "192.168.1.1";
-        int m_BandRate;
+        int m_BaudRate;
         int m_CycleTime;
         /// <summary>
         /// Sent as the parameter of WUW and W8W: "1" enters update mode and "0" returns to normal
@@ -1169,9 +1169,9 @@ namespace GX6100_Program_Loader
                 m_strCommType = global::GX6100_Program_Loader.Properties.Settings.Default.COMM_METHOD;
             }
 
-            if (!int.TryParse(m_INI["COMM", "BAUD_RATE"], out m_BandRate))
+            if (!int.TryParse(m_INI["COMM", "BAUD_RATE"], out m_BaudRate))
             {
-                m_BandRate = global::GX6100_Program_Loader.Properties.Settings.Default.COMM_BAUDRATE;
+                m_BaudRate = global::GX6100_Program_Loader.Properties.Settings.Default.COMM_BAUDRATE;
             }
 
             m_Parity = m_INI["COMM", "PARITY"];
@@ -1211,7 +1211,7 @@ namespace GX6100_Program_Loader
 
 
             //■□ 通信ポートのインスタンス生成要求(RKComm.csを通して生成される) ■□
-            m_Comm = new RKComm(m_strCommType, TRANSFER_DATA_MAX, strPortName, m_BandRate, m_Parity, m_CycleTime, m_strInitIpAddr, 0);
+            m_Comm = new RKComm(m_strCommType, TRANSFER_DATA_MAX, strPortName, m_BaudRate, m_Parity, m_CycleTime, m_strInitIpAddr, 0);
 
             //■□ 通信ポートに受信される度に呼び出されるイベントハンドル登録 ■□
             m_Comm.OnConnect += new EventHandler<CommEventArgs>(this.Comm_OnConnect);     //接続

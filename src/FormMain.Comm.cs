@@ -390,7 +390,7 @@ namespace GX6100_Program_Loader
                     {
                         // Error case 1
                         // 通信先が戻り値を設定してこないＯＳなら、強制的に通信状態にする
-                        if (m_Result == 21)
+                        if (m_Result == (byte)StControlCode.NAK)
                         {
                             m_State = ProcState.enumOnLine;
                             m_sndCmdType = RK_Cmd.cmd_non;
@@ -403,7 +403,7 @@ namespace GX6100_Program_Loader
                 {
                     // Any other value stops at enumENStop, shown as rewriting prohibited, and GO
                     // stays disabled.
-                    if (m_Result == 12 || m_Result == 21 || m_Result == 48)
+                    if (m_Result == 12 || m_Result == (byte)StControlCode.NAK || m_Result == 48)
                     {
                         m_State = ProcState.enumOnLine;
                         m_sndCmdType = RK_Cmd.cmd_non;
@@ -419,7 +419,7 @@ namespace GX6100_Program_Loader
                 //■ 状態(0：通常モード、1：FW更新モード) ■
                 else if (recvData.Contains(RK_Comm_List[(int)RK_Cmd.cmd_W0R]))
                 {
-                    if (m_Result == 21)
+                    if (m_Result == (byte)StControlCode.NAK)
                     {
                         m_State = ProcState.enumError;
                     }
@@ -447,7 +447,7 @@ namespace GX6100_Program_Loader
                 //■ FWアップデータ状態変更コマンド ■
                 else if (recvData.Contains(RK_Comm_List[(int)RK_Cmd.cmd_W8R]) || recvData.Contains(RK_Comm_List[(int)RK_Cmd.cmd_W8W]))
                 {
-                    if (m_Result == 21)
+                    if (m_Result == (byte)StControlCode.NAK)
                     {
                         m_State = ProcState.enumError;
                     }
@@ -474,7 +474,7 @@ namespace GX6100_Program_Loader
                 //■ FWアップデータ動作状態遷移要求ｺﾏﾝﾄﾞ ■
                 else if (recvData.Contains(RK_Comm_List[(int)RK_Cmd.cmd_91S]) || recvData.Contains(RK_Comm_List[(int)RK_Cmd.cmd_93S]))
                 {
-                    if (m_Result == 21)
+                    if (m_Result == (byte)StControlCode.NAK)
                     {
                         m_State = ProcState.enumError;
                     }
@@ -507,7 +507,7 @@ namespace GX6100_Program_Loader
                 //■ CPU2 Hot Run 変更コマンド ■
                 else if (recvData.Contains(RK_Comm_List[(int)RK_Cmd.cmd_WSW]))
                 {
-                    if (m_Result == 21)
+                    if (m_Result == (byte)StControlCode.NAK)
                     {
                         m_State = ProcState.enumError;
                     }
@@ -520,7 +520,7 @@ namespace GX6100_Program_Loader
                 //■ その他のコマンド応答 ■
                 else
                 {
-                    if (m_Result == 21)
+                    if (m_Result == (byte)StControlCode.NAK)
                     {
                         m_State = ProcState.enumError;
                     }

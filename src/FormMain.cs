@@ -1211,7 +1211,7 @@ namespace GX6100_Program_Loader
 
 
             //■□ 通信ポートのインスタンス生成要求(RKComm.csを通して生成される) ■□
-            m_Comm = new RKComm(m_strCommType, TRANSFER_DATA_MAX, strPortName, m_BaudRate, m_Parity, m_CycleTime, m_strInitIpAddr, 0);
+            m_Comm = new RKComm(m_strCommType, TRANSFER_DATA_MAX, strPortName, m_BaudRate, m_Parity, m_CycleTime, m_strInitIpAddr, m_InitTcpPort);
 
             //■□ 通信ポートに受信される度に呼び出されるイベントハンドル登録 ■□
             m_Comm.OnConnect += new EventHandler<CommEventArgs>(this.Comm_OnConnect);     //接続

@@ -120,8 +120,7 @@ namespace GX6100_Program_Loader
         /// <returns></returns>
         private ulong getBaseAddress()
         {
-            ulong Adr = Convert.ToUInt64(m_INI["MAIN", "BASE_ADDRESS"], 16);
-            return Adr;
+            return Convert.ToUInt64(m_INI["MAIN", "BASE_ADDRESS"], 16);
         }
 
         /// <summary>
@@ -150,10 +149,7 @@ namespace GX6100_Program_Loader
         /// <returns></returns>
         private ulong getBreakAddressBoot()
         {
-            ulong Adr = Convert.ToUInt64(m_INI["MAIN", "BREAK_ADDRESS_BOOT"], 16);
-
-            return Adr;
-
+            return Convert.ToUInt64(m_INI["MAIN", "BREAK_ADDRESS_BOOT"], 16);
         }
         /// <summary>
         /// MAINのA/B領域の終了アドレスを取得する。
@@ -193,9 +189,7 @@ namespace GX6100_Program_Loader
             }
 
             // The values 0 and 1 give "00" and "01", the two characters the header needs.
-            string ret = "0" + intMode.ToString();
-
-            return ret;
+            return "0" + intMode.ToString();
         }
         #endregion
 

@@ -230,7 +230,7 @@ namespace GX6100_Program_Loader
             }
             if (m_INI.GetValue("COMM", "PARITY", "NA") == "NA")
             {
-                m_INI["COMM", "PARITY"] = global::GX6100_Program_Loader.Properties.Settings.Default.COMM_PARITY.ToString();
+                m_INI["COMM", "PARITY"] = global::GX6100_Program_Loader.Properties.Settings.Default.COMM_PARITY;
             }
             if (m_INI.GetValue("COMM", "CYCLE_TIME", "NA") == "NA")
             {

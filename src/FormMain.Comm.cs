@@ -382,7 +382,6 @@ namespace GX6100_Program_Loader
                     }
                     else if (CommType.TcpIp == m_Comm.CommuType)
                     {
-                        // Error case 1
                         // 通信先が戻り値を設定してこないＯＳなら、強制的に通信状態にする
                         if (m_Result == (byte)StControlCode.NAK)
                         {

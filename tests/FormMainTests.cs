@@ -13,7 +13,7 @@ using Xunit;
 namespace GX6100_Program_Loader.Tests
 {
     /// <summary>
-    /// The jobs of the form, each run against its own target-unit stand-in.
+    /// What the form does, each run against its own target-unit stand-in.
     /// </summary>
     public class FormMainTests
     {
